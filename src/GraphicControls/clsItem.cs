@@ -48,6 +48,14 @@ namespace GraphicControls
         public int Tmp_Y = 0;
         public int ImgPos_X = 0;
         public int ImgPos_Y = 0;
+        public Image Thumb = null;
+        public bool NoMove = false;
+        public string HistoryName = "";
+        public string HistoryReName = "";
+        /// <summary>
+        /// The layer's index in the viewer's list when a history entry recorded it.
+        /// </summary>
+        public int LayerIndex = 0;
 
         public ImageItem()
         {
@@ -70,6 +78,11 @@ namespace GraphicControls
             TmpItem.Tmp_Y = Tmp_Y;
             TmpItem.ImgPos_X = ImgPos_X;
             TmpItem.ImgPos_Y = ImgPos_Y;
+            TmpItem.Thumb = Thumb;
+            TmpItem.NoMove = NoMove;
+            TmpItem.HistoryName = HistoryName;
+            TmpItem.HistoryReName = HistoryReName;
+            TmpItem.LayerIndex = LayerIndex;
             return TmpItem;
         }
     }

@@ -2,10 +2,8 @@ using System;
 
 using System.Drawing;
 using System.Windows.Forms;
-using Imaging.SDK;
 using ImageUtilities;
 using ImageViewer;
-using Grafix.CropTool;
 using System.Drawing.Imaging;
 using System.IO;
 

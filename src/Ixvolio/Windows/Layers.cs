@@ -729,8 +729,8 @@ namespace Ixvolio.Windows
 					LayerDeleted(this, args);
 				}
 
-				if (ImageViewer.WindowInterface.InfoPanel != null)
-					ImageViewer.WindowInterface.InfoControlFill();
+				if (WindowInterface.InfoPanel != null)
+					WindowInterface.InfoControlFill();
 			}
 		}
 

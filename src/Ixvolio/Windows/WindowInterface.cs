@@ -1,18 +1,15 @@
 using System;
 using ImageUtilities;
 using ImageViewer;
-using Grafix.Control;
 using ImageViewer.Windows;
 using System.Windows.Forms;
 using Ixvolio.Windows;
 using ImageViewer;
-using Imaging.SDK;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using GraphicControls;
 
-using ImageColorPicker;
 
 namespace Ixvolio.Windows
 {
@@ -29,7 +26,7 @@ namespace Ixvolio.Windows
         public static Layers LayerPanel = null;
         public static InfoDialog InfoPanel = null;
         public static Viewer ActiveViewer = null;
-        public static EditModes CurrentEditMode = EditModes.MouseSelect;
+        public static ImageViewer.EditModes CurrentEditMode = ImageViewer.EditModes.MouseSelect;
         /// <summary>
         /// Number of open viewers; when it drops below one, LayerControlCeck clears the layer
         /// panel, resets undo and redo and raises ClientsZeroChanged.
@@ -67,7 +64,7 @@ namespace Ixvolio.Windows
                     // first value.
                     for (int i = 0; i < _lst.Count; i++)
                     {
-                        InfoPanel.PrintItem(i, _lst[i].Name, _lst[i].WorkImage.Width, _lst[i].WorkImage.Height,_lst[i].Source_X,_lst[i].Source_Y);
+                        InfoPanel.PrintItem(i, _lst[i].Name, _lst[i].WorkImage.Width, _lst[i].WorkImage.Height,_lst[i].ImgPos_X,_lst[i].ImgPos_Y);
                     }
                 }
             }
