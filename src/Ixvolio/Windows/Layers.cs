@@ -172,15 +172,14 @@ namespace Ixvolio.Windows
 			Console.WriteLine("DEL " + e.SelectedIndex.ToString());
 			LayerList[e.SelectedIndex].Selected = true;
 			int index = e.SelectedIndex;
-			MessageBox.Show("   ");
 
-			if (LayerList[Selected].Locked)
+			if (LayerList[index].Locked)
 				return;
 
 			if (LayerDeleting != null)
 			{
-				args.SelectedIndex = Selected;
-				args.LayerData = LayerList[Selected];
+				args.SelectedIndex = index;
+				args.LayerData = LayerList[index];
 				LayerDeleting(this, args);
 			}
 
@@ -254,6 +253,11 @@ namespace Ixvolio.Windows
 			layer.VisibleChanged += new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.VisibleChanged += new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.LockedChanged += new LayerControl.LockedChangedHandler(ll_LockedChanged);
+
+			layer.NoMoveChanged -= new LayerControl.NoMoveChangedHandler(ll_NoMoveChanged);
+			layer.NoMoveChanged += new LayerControl.NoMoveChangedHandler(ll_NoMoveChanged);
+			layer.DeleteChanged -= new LayerControl.DeleteChangedHandler(ll_DeleteChanged);
+			layer.DeleteChanged += new LayerControl.DeleteChangedHandler(ll_DeleteChanged);
 
 			panel1.Controls.Add(layer);
 			layer.Show();
