@@ -87,9 +87,9 @@ namespace ImageViewer
 
 
             // For example, at zoom 200, viewport X 10, source X 20 and mouse X 70: 70 + 40 - 10 =
-            // 100, and 100 / 200 * 100 = 50.
-            float x2 = (X / (float)zoom) * 100.0F;
-            float y2 = (Y / (float)zoom) * 100.0F;
+            // 100, and 100 * 100 / 200 = 50. Multiplying first keeps whole pixels exact.
+            float x2 = (X * 100.0F) / zoom;
+            float y2 = (Y * 100.0F) / zoom;
 
             return new Point((int)x2, (int)y2);
 

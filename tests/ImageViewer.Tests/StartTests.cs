@@ -90,6 +90,8 @@ public class StartTests : ViewerTest
             image.Save(file);
         }
         V.OpenLayer(file);
+        // At zoom 100 a whole pixel maps back to itself, with no float rounding down.
+        Assert.Equal(new Point(53, 59), Utils.AdjustMousePosition(Utils.AdjustRectangle(new RectangleF(53, 59, 0, 0), Box).Location, Box));
         Box.Zoom = 200;
         Box.AutoScrollPosition = new Point(301, 121);
         Application.DoEvents();
