@@ -18,7 +18,7 @@ namespace ImageUtilities
 
         public static void SavePhpSerialized(this Hashtable hash, string path)
         {
-            File.WriteAllText(path, new PHPserializer().Serialize(hash), Encoding.UTF8);
+            File.WriteAllText(path, new PHPserializer().Serialize(hash), new UTF8Encoding(false));
         }
 
         public static Hashtable ObjectToHashtable(this object obj)

@@ -51,6 +51,13 @@ public class StartTests : ViewerTest
 
         WindowInterface.LayerControlOpen(V);
         Assert.Equal(new Point(123, 77), Panel.Location);
+
+        // Closing the Viewer closes its tool windows, and they keep their positions.
+        WindowInterface.InfoPanelOpen(V);
+        WindowInterface.InfoPanel.Left = 321;
+        V.Close();
+        Assert.Null(WindowInterface.InfoPanel);
+        Assert.Contains("s:4:\"Left\";i:321;", File.ReadAllText(WindowInterface.PresetPath + "infoCtrl.dat"));
     }
 
     [Fact]

@@ -586,9 +586,16 @@ namespace ImageViewer
 
         private void Viewer_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (!WindowInterface.HistoryHandler.MustSaved()) return;
-            DialogResult answer = MessageBox.Show(this, "Save the changes?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-            if (answer == DialogResult.Cancel || (answer == DialogResult.Yes && !SaveAsDialog())) e.Cancel = true;
+            if (WindowInterface.HistoryHandler.MustSaved())
+            {
+                DialogResult answer = MessageBox.Show(this, "Save the changes?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                e.Cancel = answer == DialogResult.Cancel || (answer == DialogResult.Yes && !SaveAsDialog());
+                if (e.Cancel) return;
+            }
+            // The tool windows keep their positions as they close; Mono closes owned forms
+            // without raising their FormClosing.
+            WindowInterface.LayerPanelClose();
+            WindowInterface.InfoPanelClose();
         }
 
         private void Viewer_FormClosed(object sender, FormClosedEventArgs e)
