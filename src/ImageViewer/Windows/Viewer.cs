@@ -1024,11 +1024,7 @@ namespace ImageViewer
             int dx = p.X - DragStart.X;
             int dy = p.Y - DragStart.Y;
             if (WindowInterface.CurrentEditMode == EditModes.Move) SetPosition(SelectedLayer, DragLayer.X + dx, DragLayer.Y + dy);
-            else
-            {
-                SelectedItem.WorkImage = new Bitmap(SelectedItem.OrgImage, Math.Max(1, DragLayer.Width + dx), Math.Max(1, DragLayer.Height + dy));
-                RefreshView();
-            }
+            else SetWorkImage(SelectedLayer, new Bitmap(SelectedItem.OrgImage, Math.Max(1, DragLayer.Width + dx), Math.Max(1, DragLayer.Height + dy)));
         }
 
         private void imageBox1_MouseUp(object sender, MouseEventArgs e)
@@ -1059,7 +1055,6 @@ namespace ImageViewer
                 resized.SourceImage = SelectedItem.OrgImage;
                 resized.WorkImage = DragImage;
                 WindowInterface.HistoryHandler.SetHistory("_imageresized", "ImageResized", resized);
-                SetWorkImage(SelectedLayer, SelectedItem.WorkImage);
             }
         }
 
