@@ -91,6 +91,21 @@ public class LayerTests : ViewerTest
     }
 
     [Fact]
+    public void LayerDeletedAloneGetsTheRemovedRowFromBothDeleteButtons()
+    {
+        OpenRedAndBlue();
+        Layers panel = new Layers();
+        foreach (GraphicControls.ImageItem item in V.MyLayers) panel.AddLayer(item);
+        var deleted = new System.Collections.Generic.List<string>();
+        panel.LayerDeleted += (sender, e) => deleted.Add(e.SelectedIndex + e.LayerData.ImageName);
+
+        Click(panel.LayerList[0], "button1_Click");
+        Click(panel, "pictureBox5_Click");
+        Assert.Equal(new[] { "0" + Both[0], "0" + Both[1] }, deleted);
+        panel.Dispose();
+    }
+
+    [Fact]
     public void LockWithUndoRedoAndALockedLayerCannotBeDeleted()
     {
         WindowInterface.LayerControlOpen(V);
@@ -99,6 +114,11 @@ public class LayerTests : ViewerTest
         Assert.True(V.MyLayers[1].Locked);
 
         Click(Panel, "pictureBox5_Click");
+        Click(Panel.LayerList[1], "button1_Click");
+        Assert.Equal(Both, LayerNames());
+        Assert.Equal(Both, RowNames());
+        // Also while another row is selected.
+        Panel.SelectLayer(0);
         Click(Panel.LayerList[1], "button1_Click");
         Assert.Equal(Both, LayerNames());
         Assert.Equal(Both, RowNames());

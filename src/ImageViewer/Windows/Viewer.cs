@@ -42,11 +42,14 @@ namespace ImageViewer.Windows
         public void Init(int idx)
         {
             mustSave[idx] = false;
-            // When idx is at most the current count, a new pair of stacks is appended and the
-            // stacks at idx are then cleared. When idx is past the end, the pair at idx is
-            // replaced, which throws ArgumentOutOfRangeException because idx is not yet a valid
-            // list index.
-            if (UndoBuffer.Count + 1 > idx)
+            // Slots missing below idx get empty stacks; a new pair is appended for idx itself,
+            // while an existing slot gets its pair replaced. The stacks at idx are then cleared.
+            while (UndoBuffer.Count < idx)
+            {
+                UndoBuffer.Add(new System.Collections.Generic.Stack<UndoData>());
+                RedoBuffer.Add(new System.Collections.Generic.Stack<UndoData>());
+            }
+            if (UndoBuffer.Count == idx)
             {
                 UndoBuffer.Add(new System.Collections.Generic.Stack<UndoData>());
                 RedoBuffer.Add(new System.Collections.Generic.Stack<UndoData>());

@@ -176,10 +176,10 @@ namespace Ixvolio.Windows
 			if (LayerList[index].Locked)
 				return;
 
+			args.SelectedIndex = index;
+			args.LayerData = LayerList[index];
 			if (LayerDeleting != null)
 			{
-				args.SelectedIndex = index;
-				args.LayerData = LayerList[index];
 				LayerDeleting(this, args);
 			}
 
@@ -250,7 +250,6 @@ namespace Ixvolio.Windows
 			layer.VisibleChanged -= new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.VisibleChanged -= new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.LockedChanged -= new LayerControl.LockedChangedHandler(ll_LockedChanged);
-			layer.VisibleChanged += new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.VisibleChanged += new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.LockedChanged += new LayerControl.LockedChangedHandler(ll_LockedChanged);
 
@@ -701,11 +700,11 @@ namespace Ixvolio.Windows
 			if (LayerList[Selected].Locked)
 				return;
 
+			args.SelectedIndex = Selected;
+			args.LayerData = LayerList[Selected];
 			// A LayerDeleting handler can set Cancel to keep the layer.
 			if (LayerDeleting != null)
 			{
-				args.SelectedIndex = Selected;
-				args.LayerData = LayerList[Selected];
 				LayerDeleting(this, args);
 			}
 			

@@ -186,11 +186,11 @@ namespace Ixvolio.Windows
                 if (ViewerCount < 1)
                 {
                     LayerPanel.DeleteAllLayers();
-                    ActiveViewer = null;
                 }
             }
             if (ViewerCount < 1)
             {
+                ActiveViewer = null;
                 CanUndo = false;
                 CanRedo = false;
                 if (ClientsZeroChanged != null)
