@@ -3,8 +3,6 @@ using ImageUtilities;
 using ImageViewer;
 using ImageViewer.Windows;
 using System.Windows.Forms;
-using Ixvolio.Windows;
-using ImageViewer;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
@@ -123,13 +121,11 @@ namespace Ixvolio.Windows
                 MdiClient mdi = GetMdiClientWindow(ctl);
 
 
-                Point loc = new Point();
-                      loc = mdi.PointToScreen(mdi.Location);
+                Point loc = mdi.PointToScreen(mdi.Location);
                 // PresetPath already ends with a backslash, so the path gets a double separator,
                 // which Windows file APIs accept.
                 if(System.IO.File.Exists(PresetPath + @"\infoCtrl.dat"))
                 {
-                    PHPserializer ser = new PHPserializer();
                     System.Collections.Hashtable _hash = ImageUtilities.Utils.ReadFile(PresetPath + @"\infoCtrl.dat");
                     winStateProperies _mprop = (winStateProperies)_hash.HashtableToObject(new winStateProperies());
                     InfoPanel.Left = _mprop.Left;
@@ -208,13 +204,12 @@ namespace Ixvolio.Windows
         /// <returns></returns>
         public static int LayerControlGetSelect()
         {
-            int _index = -1;
             if (LayerPanel != null)
             {
                 // Returns -1 when no layer panel is open.
                 return LayerPanel.GetSelectLayer();
             }
-            return _index;
+            return -1;
         }
 
         /// <summary>
@@ -244,15 +239,12 @@ namespace Ixvolio.Windows
                     // them.
                     for (int i = 0; i < ActiveViewer.MyLayers.Count; i++)
                     {
-                        // Index copied into a local; a capture-safe copy that is only used for
-                        // indexing here.
-                        int iG = i;
                         ImageItem it = new ImageItem();
-                        it.Thumb = ActiveViewer.MyLayers[iG].Thumb;
-                        it.Visible = ActiveViewer.MyLayers[iG].Visible;
-                        it.NoMove = ActiveViewer.MyLayers[iG].NoMove;
-                        it.Locked = ActiveViewer.MyLayers[iG].Locked;
-                        it.Name = ActiveViewer.MyLayers[iG].Name;
+                        it.Thumb = ActiveViewer.MyLayers[i].Thumb;
+                        it.Visible = ActiveViewer.MyLayers[i].Visible;
+                        it.NoMove = ActiveViewer.MyLayers[i].NoMove;
+                        it.Locked = ActiveViewer.MyLayers[i].Locked;
+                        it.Name = ActiveViewer.MyLayers[i].Name;
                         LayerPanel.AddLayer(it);
                     }
                 }
@@ -288,16 +280,14 @@ namespace Ixvolio.Windows
             // The new hashtable replaces the one read above; only the three properties are
             // written.
             _hash = _winProp.ObjectToHashtable();
-            _hash.SavePhpSerialized(@PresetPath + @"\" + fileName);
+            _hash.SavePhpSerialized(PresetPath + @"\" + fileName);
         }
 
         public static MdiClient GetMdiClientWindow(Control MyMain) 
         {
-            {
-                foreach(Control C in MyMain.Controls)
-                    if(C is MdiClient)
-                        return C as MdiClient;
-            } 
+            foreach(Control C in MyMain.Controls)
+                if(C is MdiClient)
+                    return C as MdiClient;
             return null;
         }
         
@@ -327,16 +317,14 @@ namespace Ixvolio.Windows
 
                 MdiClient mdi = GetMdiClientWindow(ctl);
 
-                Point loc = new Point();
                 // Converting the client's Location, which is relative to its parent, through the
                 // client itself offsets it twice; the default placement depends on this exact
                 // value.
-                loc = mdi.PointToScreen(mdi.Location);
+                Point loc = mdi.PointToScreen(mdi.Location);
 
 
                 if (System.IO.File.Exists(PresetPath + @"\layerCtrl.dat"))
                 {
-                    PHPserializer ser = new PHPserializer();
                     Hashtable _hash = ImageUtilities.Utils.ReadFile(PresetPath + @"\layerCtrl.dat");
                     winStateProperies _mprop = (winStateProperies)_hash.HashtableToObject(new winStateProperies());
                     LayerPanel.Left = _mprop.Left;
