@@ -234,8 +234,7 @@ namespace Ixvolio.Windows
 		/// </summary>
 		public void InsertDelLayer(int index, LayerControl lc)
 		{
-			LayerControl layer = new LayerControl();
-			layer = lc;
+			LayerControl layer = lc;
 
 			// RedrawItems below recomputes Top and ID from the final list position.
 			layer.Left = 2;
@@ -247,7 +246,6 @@ namespace Ixvolio.Windows
 			layer.LayerClicked -= new LayerControl.LayerClickedHandler(ll_LayerClicked);
 			layer.LayerClicked += new LayerControl.LayerClickedHandler(ll_LayerClicked);
 
-			layer.VisibleChanged -= new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.VisibleChanged -= new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
 			layer.LockedChanged -= new LayerControl.LockedChangedHandler(ll_LockedChanged);
 			layer.VisibleChanged += new LayerControl.VisibleChangedHandler(ll_VisibleChanged);
@@ -505,14 +503,13 @@ namespace Ixvolio.Windows
 			// down. For example, with three layers, index 2 gets Top 2, index 1 gets Top 44 and
 			// index 0 gets Top 86. ID is reset to the list index, so ID and index match after
 			// every redraw.
-			int v = 2;
-			int i = LayerList.Count - 1;
+			int top = 2;
 
-			for (int x = i; x > -1; x--)
+			for (int i = LayerList.Count - 1; i > -1; i--)
 			{
-				LayerList[x].Top = v;
-				LayerList[x].ID = x;
-				v = v + 42;
+				LayerList[i].Top = top;
+				LayerList[i].ID = i;
+				top = top + 42;
 			}
 		}
 
@@ -558,8 +555,7 @@ namespace Ixvolio.Windows
 			if (Selected != -1)
 			{
 				DeSelectAll();
-				LayerControl tmp = new LayerControl();
-				tmp = LayerList[from];
+				LayerControl tmp = LayerList[from];
 				tmp.Selected = false;
 
 				LayerList.RemoveAt(from);
@@ -591,8 +587,7 @@ namespace Ixvolio.Windows
 			
 			if (Selected != -1)
 			{
-				LayerControl tmp = new LayerControl();
-				tmp = LayerList[Selected];
+				LayerControl tmp = LayerList[Selected];
 				tmp.Selected = false;
 
 
@@ -647,8 +642,7 @@ namespace Ixvolio.Windows
 
 			if (Selected != -1)
 			{
-				LayerControl tmp = new LayerControl();
-				tmp = LayerList[Selected];
+				LayerControl tmp = LayerList[Selected];
 				tmp.Selected = false;
 
 
