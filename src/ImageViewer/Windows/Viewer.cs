@@ -117,8 +117,7 @@ namespace ImageViewer.Windows
             {
                 if (TmpUndoData.Data.GetType() == typeof(CanvasChanged))
                 {
-                    CanvasChanged HisData = new CanvasChanged();
-                    HisData = (CanvasChanged)TmpUndoData.Data;
+                    CanvasChanged HisData = (CanvasChanged)TmpUndoData.Data;
                     CanvasChanged RedoData = HisData.Clone();
                     // A CanvasChanged entry stores the edge deltas as they were applied. Undo
                     // replays them negated, so Left 10 and Top -5 are undone as Left -10 and Top
@@ -304,7 +303,7 @@ namespace ImageViewer.Windows
         /// </summary>
         public void RemoveLast()
         {
-            UndoData TmpUndoData = UndoBuffer[Index].Pop();
+            UndoBuffer[Index].Pop();
             Ixvolio.Windows.WindowInterface.CanUndo = CanUndo();
             Ixvolio.Windows.WindowInterface.CanRedo = CanRedo();
 
@@ -321,10 +320,8 @@ namespace ImageViewer.Windows
         public void ClearHistory(int idx)
         {
             if (UndoBuffer.Count < 1) { return; }
-            UndoBuffer[idx] = null;
-            RedoBuffer[idx] = null;
             UndoBuffer[idx] = new System.Collections.Generic.Stack<UndoData>();
-            RedoBuffer[idx] = new System.Collections.Generic.Stack<UndoData>(); ;
+            RedoBuffer[idx] = new System.Collections.Generic.Stack<UndoData>();
             Ixvolio.Windows.WindowInterface.CanUndo = CanUndo();
             Ixvolio.Windows.WindowInterface.CanRedo = CanRedo();
             if (HistoryChanged != null)
