@@ -3,7 +3,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ImageUtilities;
-using ImageViewer;
 using System.Drawing.Imaging;
 using System.IO;
 
@@ -23,18 +22,17 @@ namespace ImageViewer
         /// <returns></returns>
         public static Rectangle AdjustRectangle(RectangleF src, ImageBox.ImageBox box)
         {
-            Rectangle result;
-            result = new Rectangle();
+            Rectangle result = new Rectangle();
 
             // Zoom is a percentage: source point 50 at zoom 200 gives 100 view pixels.
             float x2 = src.X * box.Zoom / 100;
             float y2 = src.Y * box.Zoom / 100;
-            Rectangle a = box.GetSourceImageRegion();
-            Rectangle b = box.GetImageViewPort();
+            Rectangle sourceRegion = box.GetSourceImageRegion();
+            Rectangle viewPort = box.GetImageViewPort();
             // View position = viewport origin - scrolled source offset * zoom + scaled point. With
             // viewport X 10, source X 20, zoom 200 and point 50 this gives 10 - 40 + 100 = 70.
-            result.X = (int)(b.X - a.X * box.Zoom / 100 + x2);
-            result.Y = (int)(b.Y - a.Y * box.Zoom / 100 + y2);
+            result.X = (int)(viewPort.X - sourceRegion.X * box.Zoom / 100 + x2);
+            result.Y = (int)(viewPort.Y - sourceRegion.Y * box.Zoom / 100 + y2);
             float w = (src.Width * box.Zoom) / 100F;
             float h = (src.Height * box.Zoom) / 100F;
             // Casting truncates, so fractional sizes round toward zero.
@@ -67,23 +65,23 @@ namespace ImageViewer
             // Inverse of AdjustRectangle: view pixel back to image pixel. A zoom of 0 divides by
             // zero, giving infinity or NaN.
             int zoom = imageBox.Zoom;
-            Rectangle sharedRegion = imageBox.GetSourceImageRegion();
-                    Rectangle x = imageBox.GetImageViewPort();
+            Rectangle sourceRegion = imageBox.GetSourceImageRegion();
+            Rectangle viewPort = imageBox.GetImageViewPort();
 
 
-            float a = sharedRegion.X * -1;
-            float ax = sharedRegion.Y * -1;
+            float offsetX = sourceRegion.X * -1;
+            float offsetY = sourceRegion.Y * -1;
 
             // The source offset is negated and scaled, so subtracting it below adds the scrolled
             // distance back in view pixels.
-            a = (a * zoom) / 100.0F;
-            ax = (ax * zoom) / 100.0F;
+            offsetX = (offsetX * zoom) / 100.0F;
+            offsetY = (offsetY * zoom) / 100.0F;
 
-            float X = e.X - a;
-            float Y = e.Y - ax;
+            float X = e.X - offsetX;
+            float Y = e.Y - offsetY;
 
-            X -= x.X;
-            Y -= x.Y;
+            X -= viewPort.X;
+            Y -= viewPort.Y;
 
 
             // For example, at zoom 200, viewport X 10, source X 20 and mouse X 70: 70 + 40 - 10 =
@@ -148,8 +146,7 @@ namespace ImageViewer
         {
             // A new random GUID in its default hyphenated form; it is unique, not a hash of any
             // content.
-            string hashString = string.Format("{0}", Guid.NewGuid());
-            return hashString.ToString();
+            return string.Format("{0}", Guid.NewGuid());
         }
 
         /// <summary>
