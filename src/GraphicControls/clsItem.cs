@@ -7,7 +7,7 @@ namespace GraphicControls
     public class WindowStates
     {
         private int _modesleft = 0;
-        private int _modesytop = 0;
+        private int _modestop = 0;
         private int _historyleft = 0;
         private int _historytop = 0;
         private bool _historyvisible = true;
@@ -21,7 +21,7 @@ namespace GraphicControls
         public WindowStates() { }
 
         public int ModesLeft { get { return _modesleft; } set { _modesleft = value; } }
-        public int ModesTop { get { return _modesytop; } set { _modesytop = value; } }
+        public int ModesTop { get { return _modestop; } set { _modestop = value; } }
         public int HistoryLeft { get { return _historyleft; } set { _historyleft = value; } }
         public int HistoryTop { get { return _historytop; } set { _historytop = value; } }
         public bool HistoryVisible { get { return _historyvisible; } set { _historyvisible = value; } }
@@ -99,11 +99,11 @@ namespace GraphicControls
     public class WindowClosingArgs : System.EventArgs
     {
         private int _index = -1;
-        private WindowIdent _indentifier = WindowIdent.Viewer;
-        private WindowPosition _postion = new WindowPosition();
+        private WindowIdent _identifier = WindowIdent.Viewer;
+        private WindowPosition _position = new WindowPosition();
         public int Index { get { return _index; } set { _index = value; } }
-        public WindowIdent Indentifier { get { return _indentifier; } set { _indentifier = value; } }
-        public WindowPosition Position { get { return _postion; } set { _postion = value; } }
+        public WindowIdent Identifier { get { return _identifier; } set { _identifier = value; } }
+        public WindowPosition Position { get { return _position; } set { _position = value; } }
     }
 
     public class LayerSelectArgs : System.EventArgs

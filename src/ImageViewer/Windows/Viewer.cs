@@ -34,7 +34,7 @@ namespace ImageViewer.Windows
         /// Set only while Undo or Redo replays a lock change, so that SetHistory ignores any
         /// history entry raised during that replay.
         /// </summary>
-        private bool UndoHistAvtive = false;
+        private bool UndoHistActive = false;
 
         /// <summary>
         /// Makes idx the current slot with empty stacks and no unsaved changes.
@@ -150,9 +150,9 @@ namespace ImageViewer.Windows
                     // The replay may record history again. The flag makes SetHistory drop that
                     // entry, so undoing a lock does not push a new entry or clear the redo stack.
                     // It is reset afterwards so that normal recording resumes.
-                    UndoHistAvtive = true;
+                    UndoHistActive = true;
                     Ixvolio.Windows.WindowInterface.ActiveViewer.HistUnLayerLocked((LayerLocked)TmpUndoData.Data);
-                    UndoHistAvtive = false;
+                    UndoHistActive = false;
                 }
             }
             if (TmpUndoData.Mode == "ImageMoved")
@@ -241,9 +241,9 @@ namespace ImageViewer.Windows
             {
                 if (TmpUndoData.Data.GetType() == typeof(LayerLocked))
                 {
-                    UndoHistAvtive = true;
+                    UndoHistActive = true;
                     Ixvolio.Windows.WindowInterface.ActiveViewer.HistReLayerLocked((LayerLocked)TmpUndoData.Data);
-                    UndoHistAvtive = false;
+                    UndoHistActive = false;
                 }
             }
             if (TmpUndoData.Mode == "ImageMoved")
@@ -338,7 +338,7 @@ namespace ImageViewer.Windows
         public void SetHistory(string Caption, string Mode, object Data)
         {
             // The guard stops entries that are raised during a lock replay.
-            if (UndoHistAvtive == true) { return; }
+            if (UndoHistActive == true) { return; }
             UndoData TmpUndoData = new UndoData();
             TmpUndoData.Caption = Caption;
             TmpUndoData.Mode = Mode;
@@ -604,7 +604,7 @@ namespace ImageViewer
             WindowInterface.ViewerCount--;
             WindowInterface.ActiveViewer = null;
             WindowInterface.ActiveViewerIndex = -1;
-            WindowInterface.LayerControlCeck();
+            WindowInterface.LayerControlCheck();
         }
 
         private void History_Changed(object sender, EventArgs e)

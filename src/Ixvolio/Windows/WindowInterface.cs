@@ -26,7 +26,7 @@ namespace Ixvolio.Windows
         public static Viewer ActiveViewer = null;
         public static ImageViewer.EditModes CurrentEditMode = ImageViewer.EditModes.MouseSelect;
         /// <summary>
-        /// Number of open viewers; when it drops below one, LayerControlCeck clears the layer
+        /// Number of open viewers; when it drops below one, LayerControlCheck clears the layer
         /// panel, resets undo and redo and raises ClientsZeroChanged.
         /// </summary>
         public static int ViewerCount = 0;
@@ -173,7 +173,7 @@ namespace Ixvolio.Windows
         /// <summary>
         /// Ist noch ein Viewer im Speicher?
         /// </summary>
-        public static void LayerControlCeck()
+        public static void LayerControlCheck()
         {
             // Called after a viewer closes; with no viewers left, the layer panel is emptied and
             // ActiveViewer is cleared so the handlers get no stale view.
