@@ -232,10 +232,8 @@ namespace Ixvolio.Windows
 		/// <summary>
 		/// Insert new Layer lmt entry.
 		/// </summary>
-		public void InsertDelLayer(int index, LayerControl lc)
+		public void InsertDelLayer(int index, LayerControl layer)
 		{
-			LayerControl layer = lc;
-
 			// RedrawItems below recomputes Top and ID from the final list position.
 			layer.Left = 2;
 			layer.Width = panel1.Width - 4;
