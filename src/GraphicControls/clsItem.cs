@@ -124,7 +124,7 @@ namespace GraphicControls
         private int _newindex = -1;
         private bool _makeundo = true;
         /// <summary>
-        /// The name is used as it stands and defaults to true.
+        /// True when the layer moved up (fast forward), false when it moved down.
         /// </summary>
         private bool _ff = true;
         public int OldIndex { get { return _oldindex; } set { _oldindex = value; } }
